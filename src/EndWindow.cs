@@ -97,7 +97,7 @@ public class EndWindow : MonoBehaviour {
 		// The next level index must be below freeLevels unless the full version is owned.
 		if(GameData.Instance.lastPlayedLevel+1<GameData.Instance.freeLevels || GameData.Instance.fullVersion)
 		{
-			if(GameData.Instance.lastPlayedLevel<GameData.Instance.GameLevels)
+			if(GameData.Instance.lastPlayedLevel<GameData.Instance.GameLevels-1)
 			{
 				GameData.Instance.lastPlayedLevel++;
 		        // Theme index is level / ThemeLevels, e.g. ThemeLevels 20 and level 45 give 2

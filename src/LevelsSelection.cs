@@ -91,7 +91,7 @@ public class LevelsSelection : MonoBehaviour {
     {
         // Steps back one level and scrolls the picker there.
         GameData.Instance.lastPlayedLevel--;
-        GameData.Instance.gameTheme = GameTheme.aztec;
+        GameData.Instance.gameTheme = (GameTheme)(GameData.Instance.lastPlayedLevel / GameData.Instance.ThemeLevels);
         GameData.Instance.CloseUnlocking = null;
         levels.MoveToLevel ();
         unlockLevelsWindow.SetActive (false);

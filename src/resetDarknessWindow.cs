@@ -10,6 +10,7 @@ public class ResetDarknessWindow : MonoBehaviour
 
     private void OnEnable()
     {
+        StartCoroutine(Close());
         // Every level except the last shows praise, and the last level gets the finale message.
         if (GameData.Instance.lastPlayedLevel < GameData.Instance.GameLevels - 1)
         {
