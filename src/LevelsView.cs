@@ -74,7 +74,7 @@ public class LevelsView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         float current_centered_level = view_content.anchoredPosition.x / (button_width + space);
         // Rounding follows the drag direction. From -660, dragging left to -710 gives -3.23, whose
         // floor picks level 4; dragging right uses the ceiling and keeps level 3.
-        currentLevelIndex = view_content.anchoredPosition.x < start_pos ? -Mathf.FloorToInt (current_centered_level) : -Mathf.CeilToInt (current_centered_level);
+        currentLevelIndex = Mathf.Clamp (view_content.anchoredPosition.x < start_pos ? -Mathf.FloorToInt (current_centered_level) : -Mathf.CeilToInt (current_centered_level), 0, levels.Length - 1);
         levelsSelection.ChangeBackground (currentLevelIndex/GameData.Instance.ThemeLevels);
     }
 
