@@ -245,7 +245,7 @@ public static class Host
         end.time = Label("TimeText", end.background.transform, "");
         end.score = Label("ScoreText", end.background.transform, "");
         end.stars = Enumerable.Range(1, 3).Select(n => Go("Star " + n, end.background.transform)).ToArray();
-        Text message = Label("ResetDarknessWindow", end.background.transform, "");
+        Text message = Label("ResetDarknessWindow", end.transform, "");
         Add<ResetDarknessWindow>(message.gameObject).window_text = message;
         end.reset_darkness_window = message.gameObject;
         message.gameObject.SetActive(false);

@@ -84,7 +84,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string identifier = "com.example.mahjong";
-        public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), identifier);
+        public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), identifier);
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
         public static void Quit()
