@@ -62,14 +62,14 @@ public class EndWindow : MonoBehaviour {
 
         // The old star count is kept so darkness drops only by the gain. A replay with the same
         // stars passes 0, and one with fewer passes a negative amount.
-        GameData.Instance.prevoiusStars=GameData.Instance.levelsStars[GameData.Instance.lastPlayedLevel];
+        GameData.Instance.previousStars=GameData.Instance.levelsStars[GameData.Instance.lastPlayedLevel];
         // Integer division, e.g. baseScore 1000 and score 2500 gives 2 stars. The result is capped
         // at the number of star objects. A baseScore of 0 throws.
         int stars=Mathf.Clamp(game_score/GameData.Instance.baseScore,0,this.stars.Length);
         GameData.Instance.levelsStars[GameData.Instance.lastPlayedLevel]=stars;
         // Overwritten with the latest score, even if it is lower.
         GameData.Instance.levelsScores[GameData.Instance.lastPlayedLevel]=game_score;
-        GameData.Instance.ReduceDarkness(GameData.Instance.levelsStars[GameData.Instance.lastPlayedLevel]-GameData.Instance.prevoiusStars);
+        GameData.Instance.ReduceDarkness(GameData.Instance.levelsStars[GameData.Instance.lastPlayedLevel]-GameData.Instance.previousStars);
         GameData.Instance.IncreaseLastUnlockedLevel();
 
         if(GameData.Instance.lastPlayedLevel==0)

@@ -33,7 +33,7 @@ public class GameData
     public bool inMainMenu;
     public bool backFromGame;
     public GameTheme gameTheme;
-    public int prevoiusStars;
+    public int previousStars;
 
     public int lastPlayedLevel;
     public int lastUnlockedLevel;

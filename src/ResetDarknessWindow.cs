@@ -15,7 +15,7 @@ public class ResetDarknessWindow : MonoBehaviour
         if (GameData.Instance.lastPlayedLevel < GameData.Instance.GameLevels - 1)
         {
             // Stars gained on this play. For example, 3 now minus 1 before gives 2.
-            int prevStarsCalc = GameData.Instance.levelsStars[GameData.Instance.lastPlayedLevel] - GameData.Instance.prevoiusStars;
+            int prevStarsCalc = GameData.Instance.levelsStars[GameData.Instance.lastPlayedLevel] - GameData.Instance.previousStars;
             if (prevStarsCalc <= 0)
                 gameObject.SetActive(false);
 
