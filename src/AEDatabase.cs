@@ -307,7 +307,7 @@ public class AEDatabase : MonoBehaviour
 		return new _PrefixVar<Color> (name) {
 			getValue = GetColor,
 			setValue = SetColor,
-hasValue = HasColor
+			hasValue = HasColor
 		};
 	}
 	

@@ -89,8 +89,7 @@ public class LevelsView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             // Clamped so overscrolling past either end snaps to the first or last level.
             currentLevelIndex = Mathf.Clamp (view_content.anchoredPosition.x < start_pos ? -Mathf.FloorToInt (current_centered_level) : -Mathf.CeilToInt (current_centered_level), 0, levels.Length - 1);
 
-            float centered_pos = -(currentLevelIndex * (button_width + space));
-            end_pos = centered_pos;
+            end_pos = -(currentLevelIndex * (button_width + space));
             center_on_level = true;
         }
     }
@@ -108,8 +107,7 @@ public class LevelsView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         currentLevel.CenterLevel (false);
         currentLevelIndex = GameData.Instance.lastPlayedLevel;
 
-        float centered_pos = -(currentLevelIndex * (button_width + space));
-        end_pos = centered_pos;
+        end_pos = -(currentLevelIndex * (button_width + space));
         center_on_level = true;
     }
 

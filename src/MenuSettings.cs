@@ -17,7 +17,7 @@ public class MenuSettings : MonoBehaviour {
 
         music_slider.value = GameData.Instance.musicVolume;
         audio_slider.value = GameData.Instance.audioVolume;
-        quality_slider.value = (float)GameData.Instance.qualityLevel;
+        quality_slider.value = GameData.Instance.qualityLevel;
     }
 
     void OnEnable()

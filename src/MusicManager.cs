@@ -141,11 +141,10 @@ public class MusicManager : MonoBehaviour {
         // With no free source a new one is added at the current music volume.
         if(!audio)
         {
-            AudioSource a = gameObject.AddComponent<AudioSource>();
-            audioSources.Add(a);
-            a.volume = GameData.Instance.musicVolume;
-            a.loop = !inGame;
-            audio = a;
+            audio = gameObject.AddComponent<AudioSource>();
+            audioSources.Add(audio);
+            audio.volume = GameData.Instance.musicVolume;
+            audio.loop = !inGame;
         }
 
         return audio;
